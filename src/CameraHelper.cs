@@ -60,25 +60,21 @@ public class CameraHelper : MonoBehaviour
     }
     
     /// <returns>
-    /// Read-only. The vertical mid-point of the camera's visible area.
+    /// Read-only. The horizontal mid-point of the camera's visible area.
     /// Note, this is implemented the same as GetStageMidpoint_y and assumes that the camera's origin is at world (0,0)
     /// </returns>
     public float GetStageMidpoint_x()
     {
-        // Returns the vertical centre: half the height above the bottom edge, e.g. bottom -5 and
-        // height 10 give 0.
-        return GetStageHeight() / 2 + _bottom;
+        return GetStageWidth() / 2 + _left;
     }
     
     /// <returns>
-    /// Read-only. The horizontal mid-point of the camera's visible area.
+    /// Read-only. The vertical mid-point of the camera's visible area.
     /// Note, this is implemented the same as GetStageMidpoint_x and assumes that the camera's origin is at world (0,0)
     /// </returns>
     public float GetStageMidpoint_y()
     {
-        // Returns the horizontal centre: half the width right of the left edge, e.g. left -8 and
-        // width 16 give 0.
-        return GetStageWidth() / 2 + _left;
+        return GetStageHeight() / 2 + _bottom;
     }
 
     /// <summary>
