@@ -48,9 +48,10 @@ public static class GameScene
         hero.AddComponent<Rigidbody2D>().gravityScale = CONSTS.GRAVITY_SCALE;
         hero.AddComponent<BoxCollider2D>();
         hero.AddComponent<Wheelspin>();
+        Sprite wheel = Resources.Load<Sprite>("Art/Wheel");
         AddChild(hero, "Body", new Vector3(0, 0)).AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Art/Body");
-        AddChild(hero, "Back Wheel", new Vector3(-0.5f, -0.5f)).AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Art/Wheel");
-        AddChild(hero, "Front Wheel", new Vector3(0.5f, -0.5f)).AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Art/Wheel");
+        AddChild(hero, "Back Wheel", new Vector3(-0.5f, -0.5f)).AddComponent<SpriteRenderer>().sprite = wheel;
+        AddChild(hero, "Front Wheel", new Vector3(0.5f, -0.5f)).AddComponent<SpriteRenderer>().sprite = wheel;
 
         GameObject environment = new GameObject("Environment");
         GroundManager groundManager = environment.AddComponent<GroundManager>();

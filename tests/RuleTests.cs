@@ -54,8 +54,9 @@ public class RuleTests
         Assert.Null(_environmentHelper.GetRightmostTransformInContainer(container));
         foreach (float x in new[] { -33f, 5, -31 })
         {
-            new GameObject("Child").transform.parent = container.transform;
-            container.transform.GetChild(container.transform.childCount - 1).position = new Vector3(x, 0);
+            Transform child = new GameObject("Child").transform;
+            child.parent = container.transform;
+            child.position = new Vector3(x, 0);
         }
         Assert.Equal(5, _environmentHelper.GetRightmostTransformInContainer(container).position.x);
 

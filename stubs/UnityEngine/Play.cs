@@ -117,14 +117,15 @@ namespace UnityEngine
         {
             Input.NextFrame();
             List<MonoBehaviour> scripts = SceneManager.GetActiveScene().Components<MonoBehaviour>();
-            foreach (MonoBehaviour script in scripts.Where(s => s && s.gameObject.activeInHierarchy && !s._started))
+            bool Live(MonoBehaviour s) => s && s.gameObject.activeInHierarchy;
+            foreach (MonoBehaviour script in scripts.Where(s => Live(s) && !s._started))
             {
                 script._started = true;
                 script.Call("Start");
             }
             foreach (string method in new[] { "FixedUpdate", "Update" })
             {
-                foreach (MonoBehaviour script in scripts.Where(s => s && s.gameObject.activeInHierarchy && s._started))
+                foreach (MonoBehaviour script in scripts.Where(s => Live(s) && s._started))
                 {
                     script.Call(method);
                 }
@@ -140,13 +141,15 @@ namespace UnityEngine
     /// </summary>
     public static class Time
     {
+        private const double Step = 0.02;
+
         internal static int _frameCount;
 
-        public static float fixedDeltaTime => 0.02f;
+        public static float fixedDeltaTime => (float)Step;
 
         public static float deltaTime => fixedDeltaTime;
 
-        public static float time => (float)(_frameCount * 0.02);
+        public static float time => (float)(_frameCount * Step);
 
         public static float fixedTime => time;
     }

@@ -134,8 +134,9 @@ namespace UnityEngine
         {
             get
             {
+                Vector2 size = Size();
                 Vector3 scale = transform.lossyScale;
-                return new Bounds { size = new Vector3(Size().x * Math.Abs(scale.x), Size().y * Math.Abs(scale.y), 0) };
+                return new Bounds { size = new Vector3(size.x * Math.Abs(scale.x), size.y * Math.Abs(scale.y), 0) };
             }
         }
 
