@@ -48,7 +48,7 @@ public class Wheelspin : MonoBehaviour
         transform.GetChild(2).transform.Rotate(new Vector3(0,0,-_omega));
 
         // Need _instantaneousVelocity over distance b/c terrain doesn't accelerate proportionally to the wheels on the x axis
-        _distanceTraveled += _instantaneousVelocity * Time.fixedDeltaTime;
+        _distanceTraveled += _instantaneousVelocity;
     }
 
     public float GetAngularVelocity()

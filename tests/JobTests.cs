@@ -63,6 +63,12 @@ public class JobTests
         Assert.NotEqual(0, Hero.GetChild(1).rotation.eulerAngles.z);
         Assert.Equal(Hero.GetChild(1).rotation.eulerAngles.z, Hero.GetChild(2).rotation.eulerAngles.z);
         Assert.True(wheelspin.GetDistanceTraveled() > 0);
+
+        // Capped, each step adds the displacement that the ground is moved by: 50 steps a second.
+        int before = wheelspin.GetDistanceTraveled();
+        GameScene.Run(1);
+        float expected = wheelspin.GetInstantaneousLinearVelocity() * 50 * CONSTS.DISTANCE_COEFFICIENT;
+        Assert.InRange(wheelspin.GetDistanceTraveled() - before, expected - 1, expected + 1);
     }
 
     [Fact]
@@ -200,6 +206,8 @@ public class JobTests
 
         Assert.False(oldHero);
         Assert.Equal(start, Hero.position.x, 3);
-        Assert.Equal(0, Hero.GetComponent<Wheelspin>().GetDistanceTraveled());
+        Wheelspin wheelspin = Hero.GetComponent<Wheelspin>();
+        // The new hero has driven one step.
+        Assert.Equal(Mathf.FloorToInt(wheelspin.GetInstantaneousLinearVelocity() * CONSTS.DISTANCE_COEFFICIENT), wheelspin.GetDistanceTraveled());
     }
 }
