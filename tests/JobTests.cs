@@ -64,10 +64,10 @@ public class JobTests
         Assert.Equal(Hero.GetChild(1).rotation.eulerAngles.z, Hero.GetChild(2).rotation.eulerAngles.z);
         Assert.True(wheelspin.GetDistanceTraveled() > 0);
 
-        // Capped, each step adds the displacement that the ground is moved by: 50 steps a second.
+        // Capped, each step adds the displacement that the ground is moved by.
         int before = wheelspin.GetDistanceTraveled();
         GameScene.Run(1);
-        float expected = wheelspin.GetInstantaneousLinearVelocity() * 50 * CONSTS.DISTANCE_COEFFICIENT;
+        float expected = wheelspin.GetInstantaneousLinearVelocity() / Time.fixedDeltaTime * CONSTS.DISTANCE_COEFFICIENT;
         Assert.InRange(wheelspin.GetDistanceTraveled() - before, expected - 1, expected + 1);
     }
 
