@@ -9,7 +9,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One short test a job of the game (shared/jobs.md), through the scene that the example plays.
+/// One short test a job of the game, through the scene that the example plays.
 /// </summary>
 public class JobTests
 {
